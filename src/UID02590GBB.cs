@@ -452,7 +452,8 @@ namespace Ixlelin.UserPanel
 
               objCondition.AddEqualTo("MM_NO", _Entity.MM_NO);
               // Rows outside the user's update rights are not found. Callers see DataNotFd rather
-              // than a rights error.
+              // than a rights error. Verify left TABLE_NAME on a parent table, so it is reset as in AddNew.
+              _DataPermission.TABLE_NAME = "MMRHDTM";
               _DataPermission.UpdateCondition(objCondition); 
 
               ZZTrace.Write(ZFILE_NAME, "SQLString=" + objRetrieveEntity.SqlString);
