@@ -240,7 +240,7 @@ namespace Ixlelin.Framework.UI
             {
                 foreach (AComponent control in form.Objects.OrderBy(c => c.Index))
                 {
-                    writer.Write(control.STAGEU_STATUS == "HIDDEN" ? Input("hidden", control.Name, control.Text)
+                    writer.Write(control.STAGEU_STATUS == "HIDDEN" ? Input("hidden", control.Name, control.Text) + "\n"
                         : "<p><label>" + Encode(control.Caption) + " " + Input("text", control.Name, control.Text) + "</label></p>\n");
                 }
                 var lookup = HttpContext.Current == null ? null : HttpContext.Current.Items[typeof(WebLookup)] as WebLookup;
