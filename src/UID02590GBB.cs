@@ -145,35 +145,6 @@ namespace Ixlelin.UserPanel
                         }
                    }
               }
-              // This repeats the item lookup just above with the same condition, so any item error
-              // is added twice.
-              if (!objDefault.IsNullOrEmpty(_Entity.ITEM_NO))
-              {
-                   objRetrieveEntity = new CriteriaRetrieve(typeof(PARTBLMEntity));
-                   objRetrieveEntity.Top = 1;
-                   objCondition = objRetrieveEntity.GetNewCondition();
-                   objCondition.AddEqualTo("ITEM_NO", _Entity.ITEM_NO);
-                   _DataPermission.TABLE_NAME = "PARTBLM";
-                   _DataPermission.AccessCondition(objCondition);
-                   ZZDebug.Write(ZFILE_NAME, objRetrieveEntity.SqlString);
-                   objEntityContainer = Trans.DoAsEntityContainer(objRetrieveEntity);
-                   if (objEntityContainer.Count == 0)
-                   {
-                        _Entity.Exceptions.Add(new LogisticException("ITEM_NO", "DataNotFd", _Entity.ITEM_NO));
-                   }
-                   else
-                   {
-                        PARTBLMEntity objPARTBLMEntity = (PARTBLMEntity)objEntityContainer[0];
-                        if (objPARTBLMEntity.IsPersistent)
-                        {
-                              _Entity.ITEM_NO = objPARTBLMEntity.ITEM_NO;
-                        }
-                        else
-                        {
-                              _Entity.Exceptions.Add(new LogisticException("ITEM_NO", "DataNotFd", _Entity.ITEM_NO));
-                        }
-                   }
-              }
               return _Entity;
         }
 
@@ -343,6 +314,7 @@ namespace Ixlelin.UserPanel
                               _Entity.USECURITY_CODE4 = objMMRHDTMEntity.ZSECURITY_CODE4;
                               _Entity.USECURITY_CODE5 = objMMRHDTMEntity.ZSECURITY_CODE5;
                               _Entity.USECURITY_CODE6 = objMMRHDTMEntity.ZSECURITY_CODE6;
+                              _Entity.USECURITY_RIGHT = objMMRHDTMEntity.ZSECURITY_RIGHT;
                               DATA_STATUS = "DATA";
                         }
                         else 
@@ -415,6 +387,7 @@ namespace Ixlelin.UserPanel
               _Entity.USECURITY_CODE4 = _objMMRHDTMEntity.ZSECURITY_CODE4;
               _Entity.USECURITY_CODE5 = _objMMRHDTMEntity.ZSECURITY_CODE5;
               _Entity.USECURITY_CODE6 = _objMMRHDTMEntity.ZSECURITY_CODE6;
+              _Entity.USECURITY_RIGHT = _objMMRHDTMEntity.ZSECURITY_RIGHT;
 
               _objMMRHDTMEntity.MM_NO = _Entity.MM_NO;
               _objMMRHDTMEntity.WH_CODE = _Entity.WH_CODE;
@@ -485,6 +458,7 @@ namespace Ixlelin.UserPanel
                       _Entity.USECURITY_CODE4 = _objMMRHDTMEntity.ZSECURITY_CODE4;
                       _Entity.USECURITY_CODE5 = _objMMRHDTMEntity.ZSECURITY_CODE5;
                       _Entity.USECURITY_CODE6 = _objMMRHDTMEntity.ZSECURITY_CODE6;
+                      _Entity.USECURITY_RIGHT = _objMMRHDTMEntity.ZSECURITY_RIGHT;
                  }
                  else
                  {

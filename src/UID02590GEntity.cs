@@ -38,8 +38,7 @@ namespace Ixlelin.UserPanel
         private string _USECURITY_CODE5 = "";
         private string _USECURITY_CODE6 = "";
         /// <summary>
-        /// Defaults to 50 and is never set from the database by the logic shown. AddNew stores the
-        /// security right on the table row but leaves this property unchanged.
+        /// Defaults to 50 until XRetrieves, AddNew or Update copies the row's security right in.
         /// </summary>
         private int _USECURITY_RIGHT = 50;
         private string _UZADD_DATE = "";

@@ -99,6 +99,7 @@ namespace Ixlelin.UserPanel
 		}
 		public override void OnUserDef(string cAction_Code,string cDefined_Code)
 		{
+			_UserDef(cAction_Code, cDefined_Code);
 		}
 		/// <summary>
 		/// Copies form text into the entity it was given and returns that same instance. The label
@@ -215,6 +216,9 @@ namespace Ixlelin.UserPanel
 					this.objWebPanels["UID02590G","lookup"]= this.objWebLookup.Text;
 					this.objWebPanels["UID02590G","column"]= this.oBusinessLogic.COLUMN_REFX;
 				}
+				foreach (string _Column in this.oBusinessLogic.COLUMN_REFX.Split(new char[] {';'}, StringSplitOptions.RemoveEmptyEntries)) {
+					this.objXEventArgs.Data[_Column] = this.objWebLookup.Text;
+				}
 			} else if (cDefined_Code == "PICKUP") {
 				// ZZEventOpts has the form name=value|name=value. Values are Base64 encoded and
 				// decoded by Spliter. Only MM_NO is taken from it.
@@ -226,8 +230,8 @@ namespace Ixlelin.UserPanel
 				_spOpts.Split();
 				oEntity.MM_NO = _spOpts["MM_NO"];
 			} else if (cDefined_Code == "ACTIVETAB") {
-				// Reads back the lookup, column, stage and view status values that an earlier
-				// LOOKUP and Render stored under "UID02590G".
+				// Reads back the lookup, column, stage, view status and number values that an
+				// earlier LOOKUP and Render stored under "UID02590G".
 				this.objWebLookup.Text = this.objWebPanels["UID02590G","lookup"];
 				this.objWebOption.Text = this.objWebPanels["UID02590G","column"];
 				this.ZZEventStage = this.objWebPanels["UID02590G","stage"];
@@ -239,6 +243,7 @@ namespace Ixlelin.UserPanel
 			}
 			UID02590GEntity oResult = oBusinessLogic.XRetrieves(this.objXEventArgs,oEntity);
 			this.DATA_STATUS = oBusinessLogic.DATA_STATUS;
+			this.oWindow.Exceptions = oResult.Exceptions;
 
 			ZZTrace.Write(ZFILE_NAME,"cDefined_Code =" + cDefined_Code);
 			ZZTrace.Write(ZFILE_NAME,"DATA_NUMBER ="+ oBusinessLogic.DATA_NUMBER);
@@ -946,7 +951,7 @@ namespace Ixlelin.UserPanel
 			this.oBusinessLogic.Initialize();
         }
         /// <summary>
-        /// Saves the panel view status and stage for a later ACTIVETAB request, builds the Generate
+        /// Saves the panel view status, stage and number for a later ACTIVETAB request, builds the Generate
         /// toolbar and the function and print buttons, then writes state back to the status store
         /// before the window renders.
         /// </summary>
@@ -955,6 +960,7 @@ namespace Ixlelin.UserPanel
 			ZZDebug.Write(ZFILE_NAME, this.objWebPanels == null);
 			this.objWebPanels.setValue("UID02590G","view_status",this.oWebWxfPanel.VIEW_STATUS);
 			this.objWebPanels["UID02590G","stage"] = this.ZZStageCode;
+			this.objWebPanels["UID02590G","XMM_NO"] = this.objMMRHDTM_MM_NO.Text;
 			//======================ToolBar======================
 			dbToolbar objBarGET = new dbToolbar();
 			// The toolbar enables buttons using DATA_STATUS, so Generate depends on a successful

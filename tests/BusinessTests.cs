@@ -18,13 +18,16 @@ namespace UID02590G.Tests
         public void AddNewSavesTheHeaderWithTheLogonAndItsSecurityCodes()
         {
             string db = NewDatabase();
+            Sql(db, "UPDATE ZZDATARIGHT SET SECURITY_RIGHT = 70");
             UID02590GBB logic = Logic(db);
             UID02590GEntity saved = logic.AddNew(Entity(" MM001 ", "w01"));
             logic.Trans.Commit();
             Assert.Equal("", Codes(saved));
-            Assert.Equal(new[] { "MM001|W01|ADMIN|HQ|" }, Sql(db, "SELECT MM_NO, WH_CODE, ZADD_USER, ZSECURITY_CODE1, ZCHG_USER FROM MMRHDTM"));
+            Assert.Equal(new[] { "MM001|W01|ADMIN|HQ|70|" }, Sql(db, "SELECT MM_NO, WH_CODE, ZADD_USER, ZSECURITY_CODE1, ZSECURITY_RIGHT, ZCHG_USER FROM MMRHDTM"));
             Assert.Equal("HQ", saved.USECURITY_CODE1);
+            Assert.Equal(70, saved.USECURITY_RIGHT);
             Assert.Equal("ADMIN", saved.UZADD_USER);
+            Assert.Equal(70, Logic(db).XRetrieves(new XEventArgs(), new UID02590GEntity { MM_NO = "MM001" }).USECURITY_RIGHT);
         }
 
         [Fact]
@@ -35,6 +38,7 @@ namespace UID02590G.Tests
             Assert.Equal("WH_CODE DataMiss", Codes(Logic(db).AddNew(Entity("MM002", " "))));
             Assert.Equal("WH_CODE DataNotFd", Codes(Logic(db).AddNew(Entity("MM002", "W99"))));
             Assert.Equal("MM_NO DataExist", Codes(Logic(db).AddNew(Entity("MM001", "W01"))));
+            Assert.Equal("ITEM_NO DataNotFd", Codes(Logic(db).AddNew(Entity("MM002", "W01", "P999"))));
             Sql(db, "DELETE FROM ZZDOCSRIGHT WHERE ACTION_CODE = 'ADDNEW'");
             Assert.Equal("UID02590G NotAddnewRight", Codes(Logic(db).AddNew(Entity("MM002", "W01"))));
             Assert.Equal(new[] { "MM001" }, Sql(db, "SELECT MM_NO FROM MMRHDTM"));
@@ -52,6 +56,7 @@ namespace UID02590G.Tests
             logic.Trans.Commit();
             Assert.Equal("", Codes(updated));
             Assert.Equal("ADMIN", updated.UZCHG_USER);
+            Assert.Equal(70, updated.USECURITY_RIGHT);
             Assert.Equal(new[] { "MM001|W02|ADMIN", "MM009|W01|" }, Sql(db, "SELECT MM_NO, WH_CODE, ZCHG_USER FROM MMRHDTM ORDER BY MM_NO"));
         }
 

@@ -64,10 +64,10 @@ namespace UID02590G.Tests
             };
         }
 
-        /// <summary>Stores headers that the logon ADMIN may see.</summary>
+        /// <summary>Stores headers that the logon ADMIN may see, with security right 70.</summary>
         public static void Store(string db, params string[] numbers)
         {
-            foreach (string number in numbers) { Sql(db, "INSERT INTO MMRHDTM (MM_NO, WH_CODE, ZSECURITY_CODE1) VALUES ('" + number + "', 'W01', 'HQ')"); }
+            foreach (string number in numbers) { Sql(db, "INSERT INTO MMRHDTM (MM_NO, WH_CODE, ZSECURITY_CODE1, ZSECURITY_RIGHT) VALUES ('" + number + "', 'W01', 'HQ', 70)"); }
         }
 
         /// <summary>Serves one request through the host on the file, as the running host does.</summary>

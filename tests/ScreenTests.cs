@@ -92,8 +92,25 @@ namespace UID02590G.Tests
             Assert.Equal("MM003", number("ZZEventArgs=LAST"));
             Assert.Equal("MM002", number("ZZEventArgs=NEXT&Txt_MMRHDTM_MM_NO=MM001"));
             Assert.Equal("MM001", number("ZZEventArgs=PREV&Txt_MMRHDTM_MM_NO=MM002"));
+            Assert.Contains("MM_NO DataEOF", Page(db, "ZZEventStatus=RETRIEVE&ZZEventArgs=NEXT&Txt_MMRHDTM_MM_NO=MM003"));
             Assert.Equal("MM002", number("ZZEventArgs=LAST&lnk_MMRHDTM_MM_NO=MM002"));
             Assert.Equal("MM002", Value(Page(db, "lnk_MMRHDTM_MM_NO=MM002"), "Txt_MMRHDTM_MM_NO"));
+        }
+
+        [Fact]
+        public void LookupFindsTheTypedTextAndActiveTabRestoresIt()
+        {
+            string db = NewDatabase();
+            Store(db, "MM001");
+            Sql(db, "INSERT INTO MMRHDTM (MM_NO, WH_CODE, ZSECURITY_CODE1) VALUES ('MM002', 'W02', 'HQ')");
+            Func<string, string> lookup = fields => Page(db, "ZZEventStatus=RETRIEVE&ZZEventArgs=LOOKUP&" + fields);
+            Assert.Equal("MM001", Value(lookup("Txt_Quick_Field=MMRHDTM.WH_CODE&Txt_Quick_Lookup=W01"), "Txt_MMRHDTM_MM_NO"));
+            Assert.Contains("WH_CODE DataNotFd", lookup("Txt_Quick_Field=MMRHDTM.WH_CODE&Txt_Quick_Lookup=ZZZ"));
+            Assert.Equal("MM002", Value(lookup("Txt_Quick_Field=ZZLOOKUP_ANY_COLUMN&Txt_Quick_Lookup=002"), "Txt_MMRHDTM_MM_NO"));
+
+            string page = Page(db, "ZZEventStatus=RETRIEVE&ZZEventArgs=ACTIVETAB");
+            Assert.Equal("MM002", Value(page, "Txt_MMRHDTM_MM_NO"));
+            Assert.Equal("002", Value(page, "Txt_Quick_Lookup"));
         }
 
         [Fact]
