@@ -48,8 +48,8 @@ namespace Ixlelin.UserPanel
 
               _DataPermission.ZZLiveBlock = this.ZZLiveBlock;
               _DataPermission.Trans = this.ReadMode;
-              // Verify later repoints TABLE_NAME at WHCDTBM and PARTBLM. AddNew therefore resets
-              // it to MMRHDTM before it reads the access codes again.
+              // Verify later repoints TABLE_NAME at WHCDTBM and PARTBLM. AddNew and Update therefore
+              // reset it to MMRHDTM before they use the access codes again.
               _DataPermission.TABLE_NAME = "MMRHDTM";
               _DataPermission.ZZLOGON_ID = this.ZZLOGON_ID;
               // Loads the logon's access for MMRHDTM. The AccessCondition, UpdateCondition and

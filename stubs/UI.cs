@@ -119,7 +119,7 @@ namespace Ixlelin.Framework.UI
         internal readonly List<AComponent> Objects = new List<AComponent>();
 
         public void AddObject(AComponent component) { Objects.Add(component); }
-        /// <summary>The screen code's control: it authorizes the form and is not shown.</summary>
+        /// <summary>Plain stand-in: the screen code's control, which the page does not show.</summary>
         public void AuthObject(AComponent component) { }
         public void AddXDepend(List<XContext> depends) { }
         public void AddXFuns(WebBTNS buttons) { }
