@@ -2,6 +2,7 @@
 // It does the real work on SQLite (Mono.Data.Sqlite): the SQL is built from the entity type's
 // AttributeMappings and the conditions, with every value a parameter.
 using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Data;
 using System.Globalization;
@@ -22,16 +23,21 @@ namespace Dot.StreamObject
     {
         public bool IsPersistent { get; internal set; }
 
-        /// <summary>The mapped properties of an entity type by column name, in declaration order.</summary>
+        private static readonly ConcurrentDictionary<Type, Dictionary<string, PropertyInfo>> mapped = new ConcurrentDictionary<Type, Dictionary<string, PropertyInfo>>();
+
+        /// <summary>The mapped properties of an entity type by column name, in declaration order; read once a type.</summary>
         internal static Dictionary<string, PropertyInfo> Columns(Type type)
         {
-            var columns = new Dictionary<string, PropertyInfo>(StringComparer.OrdinalIgnoreCase);
-            foreach (PropertyInfo property in type.GetProperties())
+            return mapped.GetOrAdd(type, t =>
             {
-                var mapping = property.GetCustomAttribute<AttributeMappingAttribute>();
-                if (mapping != null) { columns[mapping.ColumnName] = property; }
-            }
-            return columns;
+                var columns = new Dictionary<string, PropertyInfo>(StringComparer.OrdinalIgnoreCase);
+                foreach (PropertyInfo property in t.GetProperties())
+                {
+                    var mapping = property.GetCustomAttribute<AttributeMappingAttribute>();
+                    if (mapping != null) { columns[mapping.ColumnName] = property; }
+                }
+                return columns;
+            });
         }
 
         internal static string Table(Type type)
