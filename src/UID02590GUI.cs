@@ -357,7 +357,7 @@ namespace Ixlelin.UserPanel
 		}
         /// <summary>
         /// Runs the base event dispatch only when OnInit set Authorize. Each kind of exception
-        /// rolls back the writable transaction. The finally block always closes it, on both success
+        /// shows a message and rolls back the writable transaction. The finally block always closes it, on both success
         /// and failure paths.
         /// </summary>
         public override void Process()
@@ -432,6 +432,7 @@ namespace Ixlelin.UserPanel
 					+"<HR>Source=["+ oe.Source +"]"
 					+"<HR>StackTrace=["+ oe.StackTrace +"]"
 					+"<HR>TargetSite=["+ oe.TargetSite +"]");
+				this.oWindow.MessageBox(oe.Message);
 				try 
 				{
 					this.Trans.RollBack();
@@ -449,6 +450,7 @@ namespace Ixlelin.UserPanel
 					+"<HR>Source=["+ e.Source +"]"
 					+"<HR>StackTrace=["+ e.StackTrace +"]"
 					+"<HR>TargetSite=["+ e.TargetSite +"]");
+				this.oWindow.MessageBox(e.Message);
 				try 
 				{
 					this.Trans.RollBack();

@@ -66,6 +66,11 @@ namespace UID02590G.Tests
             Assert.Contains("WH_CODE DataMiss", page);
             Assert.Contains(Disabled, page);
             Assert.Single(Sql(db, "SELECT MM_NO FROM MMRHDTM"));
+
+            Sql(db, "CREATE TRIGGER Refuse BEFORE INSERT ON MMRHDTM BEGIN SELECT RAISE(ABORT, 'the header is refused'); END");
+            page = Page(db, "ZZEventStatus=ADDNEW&" + Header("MM003", "W01"));
+            Assert.Contains("the header is refused", page);
+            Assert.Contains(Disabled, page);
         }
 
         [Fact]
