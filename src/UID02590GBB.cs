@@ -15,7 +15,7 @@ namespace Ixlelin.UserPanel
     public class UID02590GBB : BLogic
     {
         private const string ZFILE_NAME = "UID02590GBB";
-        private const string IXLELIN_EDITION = ("MIN");
+        private const string IXLELIN_EDITION = "MIN";
 
         private CriteriaRetrieve objRetrieveEntity;
         private List<EntityObject> objEntityContainer;

@@ -186,8 +186,7 @@ namespace Ixlelin.UserPanel
 			this._Convert.ZZLiveBlock = this.ZZLiveBlock;
 			this._Convert.Trans = this.Trans;
 			
-			UID02590GEntity oEntity;
-			oEntity = new UID02590GEntity();
+			UID02590GEntity oEntity = new UID02590GEntity();
 			if (cDefined_Code == "LOOKUP") 
 			{
 				// An empty option means the quick search runs against MM_NO alone.
@@ -399,7 +398,7 @@ namespace Ixlelin.UserPanel
 							+"<HR>TargetSite=["+ lte.TargetSite +"]");
 					}
 				}
-				catch(Exception _se)
+				catch(Exception)
 				{
 				}
 				ZZTrace.Write(ZFILE_NAME,"=========================================1-1");
@@ -437,7 +436,7 @@ namespace Ixlelin.UserPanel
 				{
 					this.Trans.RollBack();
 				}
-				catch(Exception _se)
+				catch(Exception)
 				{
 				}
 			}
@@ -455,7 +454,7 @@ namespace Ixlelin.UserPanel
 				{
 					this.Trans.RollBack();
 				}
-				catch(Exception _se)
+				catch(Exception)
 				{
 				}
 			}
@@ -643,7 +642,6 @@ namespace Ixlelin.UserPanel
 			{
 				this.Authorize = true;
 				this.oBusinessLogic.ZZLOGON_ID = this.ZZLOGON_ID;
-				string checkStr = "";
 				this.objULabel.LoadCaption();//預設所有Caption
 				//===========================================
 				this.objWebOption.Name ="Txt_Quick_Field";
@@ -838,7 +836,7 @@ namespace Ixlelin.UserPanel
 				AComponent oComponent;
 				// Builds one control per custom field definition. The type code maps D to a date
 				// box, L to a check box, N to a number box, and anything else to a text box.
-				foreach (Dot.StreamObject.XContext ocdf in _ZZCDF.ZZCDFS) 
+				foreach (XContext ocdf in _ZZCDF.ZZCDFS) 
 				{
 					if (ocdf.getValue("CDF_TP_CODE") == "D") {
 						oComponent = new WebDateBox();
@@ -973,7 +971,6 @@ namespace Ixlelin.UserPanel
 			objBarGET.Trans = this.ReadMode;
 			objBarGET.LOGON_LANG = this.LOGON_LANG;
 			objBarGET.DATA_STATUS = this.DATA_STATUS;
-			objBarGET.LOGON_LANG = this.LOGON_LANG;
 			objBarGET.Create();
 			this.objWebBTNS = objBarGET.XWebBTNS;
 			
@@ -989,7 +986,7 @@ namespace Ixlelin.UserPanel
 				// If adding the function buttons throws, the page still renders without them. The
 				// print buttons below work the same way.
 				if (_objFuns.BTNS != null) oXForm.AddXFuns(_objFuns.BTNS);
-			} catch (Exception _OE) {
+			} catch (Exception) {
 			}
 			
 			ZZBTNS _objPRINT = new ZZBTNS();
@@ -1002,7 +999,7 @@ namespace Ixlelin.UserPanel
 			_objPRINT.Action();
 			try {
 				if (_objPRINT.BTNS != null) oXForm.AddXPrints(_objPRINT.BTNS);
-			} catch (Exception _OE) {
+			} catch (Exception) {
 			}
 			this.oWindow.AddToolBar(this.objWebBTNS);
            	objZZUSRDefine.ZZLiveBlock = this.ZZLiveBlock;
