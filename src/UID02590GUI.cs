@@ -45,7 +45,7 @@ namespace Ixlelin.UserPanel
         private Window oWindow = new Window();
         private WebBTNS objWebBTNS = new WebBTNS();
         private WebCellsPanel oWebWxfPanel = new WebCellsPanel();
-        private WebCellsPanel oWebWxfDetal = new WebCellsPanel();
+        private WebCellsPanel oWebWxfDetail = new WebCellsPanel();
 		private WebCaption objMMRHDTM_USECURITY_CODE1 = new WebCaption();
 		private WebCaption objMMRHDTM_USECURITY_CODE2 = new WebCaption();
 		private WebCaption objMMRHDTM_USECURITY_CODE3 = new WebCaption();
@@ -65,7 +65,7 @@ namespace Ixlelin.UserPanel
         /// Holds one control per custom defined field built in OnInit, in the order the definitions
         /// come back.
         /// </summary>
-        private List<AComponent> _ZZCDFElect = new List<AComponent>();
+        private List<AComponent> _ZZCDFComponents = new List<AComponent>();
 		private ZZCaptions objULabel = new ZZCaptions();
 		private ZZUSRDefine objZZUSRDefine = new ZZUSRDefine();
         private WebTextBox objMMRHDTM_MM_NO = new WebTextBox();
@@ -481,16 +481,16 @@ namespace Ixlelin.UserPanel
 				// Both the column option and the search text must be non-empty before a lookup
 				// filter is added.
 				if (this.objWebOption.Text != "" && this.objWebLookup.Text != "") {
-					string _checksstr = "";
-					_checksstr = _checksstr + ";MMRHDTM.MM_NO";
-					_checksstr = _checksstr + ";MMRHDTM.WH_CODE";
+					string _COLUMN_REFX = "";
+					_COLUMN_REFX = _COLUMN_REFX + ";MMRHDTM.MM_NO";
+					_COLUMN_REFX = _COLUMN_REFX + ";MMRHDTM.WH_CODE";
 					ZZTrace.Write(ZFILE_NAME , "lookup_xxxxxx" + this.objWebOption.Text);
 					// An option containing ';' is already a column list, such as the one saved by
 					// a LOOKUP, and is searched across all of its columns.
 					if (this.objWebOption.Text.IndexOf(";") >= 0) {
 						oWebWxfPanel.AddXWhereClause("ZZLOOKUP_ANY_COLUMN",this.objWebOption.Text,this.objWebLookup.Text);
 					} else if (this.objWebOption.Text == "ZZLOOKUP_ANY_COLUMN") {
-						oWebWxfPanel.AddXWhereClause("ZZLOOKUP_ANY_COLUMN",_checksstr,this.objWebLookup.Text);
+						oWebWxfPanel.AddXWhereClause("ZZLOOKUP_ANY_COLUMN",_COLUMN_REFX,this.objWebLookup.Text);
 					} else {
 						oWebWxfPanel.AddXWhereClause("",this.objWebOption.Text,this.objWebLookup.Text);
 					}
@@ -501,17 +501,17 @@ namespace Ixlelin.UserPanel
 					oWebWxfPanel.AddSimpleWhereClause("MMRHDTM","MM_NO",ZZGeneral.XRequest("lnk_MMRHDTM_MM_NO"));
 				}
 			}
-			if (oWebWxfDetal.USQL_CODE != "") 
+			if (oWebWxfDetail.USQL_CODE != "") 
 			{
 
 			}
 			// Both panels read through the read-only context.
 			oWebWxfPanel.Trans = this.ReadMode;
 			oWebWxfPanel.DbName = this.DbName;
-			oWebWxfDetal.Trans = this.ReadMode;
-			oWebWxfDetal.DbName = this.DbName;
+			oWebWxfDetail.Trans = this.ReadMode;
+			oWebWxfDetail.DbName = this.DbName;
 			oWebWxfPanel.Process();
-			oWebWxfDetal.Process();
+			oWebWxfDetail.Process();
 
 
 			XLiveManagement _oXLiveManagement = XLiveManagement.getInstance();
@@ -604,9 +604,9 @@ namespace Ixlelin.UserPanel
 			//==============================
 			this.oWebWxfPanel.ZZMUKI_EDITION = IXLELIN_EDITION;
 			this.oWebWxfPanel.LOGON_LANG = this.LOGON_LANG;
-			this.oWebWxfDetal.LOGON_LANG = this.LOGON_LANG;
+			this.oWebWxfDetail.LOGON_LANG = this.LOGON_LANG;
             this.oWebWxfPanel.Name = "Wxf";
-            this.oWebWxfDetal.Name = "Dtl";
+            this.oWebWxfDetail.Name = "Dtl";
             //==============================
 			this._DocsPermission.ZZLiveBlock = this.ZZLiveBlock;
 			this._DocsPermission.Trans =this.ReadMode;           
@@ -649,8 +649,8 @@ namespace Ixlelin.UserPanel
 				this.objWebOption.UID_STAGE_CODE = "VIEW";
 				// The any-column search is on unless the setting says otherwise (default "YES").
 				// When it is on, that option is added first and the option list is hidden.
-				bool iANYCOLUMN = _Setting.getBoolean("ZZLOOKUP_ANY_COLUMN","YES");
-				if (iANYCOLUMN) {
+				bool bAnyColumn = _Setting.getBoolean("ZZLOOKUP_ANY_COLUMN","YES");
+				if (bAnyColumn) {
 					objWebOption.Add("ZZLOOKUP_ANY_COLUMN",this.objULabel.Caption(this.UID_CODE,"lbl_ZZLOOKUP_ANY_COLUMN"));
 					this.objWebOption.STAGEU_STATUS = "HIDDEN";
 					this.objWebOption.STAGE_CODE = "HIDDEN";
@@ -871,7 +871,7 @@ namespace Ixlelin.UserPanel
 					oComponent.NEW_CELL = true;
 					oComponent.LINE_REVEAL = false;
 					oComponent.OBJECT_CLASS = "";
-					this._ZZCDFElect.Add(oComponent);
+					this._ZZCDFComponents.Add(oComponent);
 					oXForm.AddObject(oComponent);
 				}
 				
@@ -910,23 +910,23 @@ namespace Ixlelin.UserPanel
 				oWebWxfPanel.STAGEU_STATUS = "VIEW";
 				oWebWxfPanel.IsRender = true;
 				oWebWxfPanel.PageSize = 15;
-				oWebWxfDetal.UID_CODE = this.UID_CODE;
-				oWebWxfDetal.ZZLOGON_ID = this.ZZLOGON_ID;
-				oWebWxfDetal.USQL_CODE = "";
-				oWebWxfDetal.ZZLiveBlock = this.ZZLiveBlock;
-				oWebWxfDetal.LOGON_LANG = this.LOGON_LANG;
-				oWebWxfDetal.STAGEU_STATUS = "VIEW";
-				oWebWxfDetal.IsRender = true;
-				oWebWxfDetal.PageSize = 10;
-				oWebWxfDetal.WxfLook_Up = false;
-				oWebWxfDetal.Height = 200;
+				oWebWxfDetail.UID_CODE = this.UID_CODE;
+				oWebWxfDetail.ZZLOGON_ID = this.ZZLOGON_ID;
+				oWebWxfDetail.USQL_CODE = "";
+				oWebWxfDetail.ZZLiveBlock = this.ZZLiveBlock;
+				oWebWxfDetail.LOGON_LANG = this.LOGON_LANG;
+				oWebWxfDetail.STAGEU_STATUS = "VIEW";
+				oWebWxfDetail.IsRender = true;
+				oWebWxfDetail.PageSize = 10;
+				oWebWxfDetail.WxfLook_Up = false;
+				oWebWxfDetail.Height = 200;
 				// The panels are added only when they have a query code. Both are set to "" just
 				// above.
 				if (oWebWxfPanel.USQL_CODE != "") {
 					oWindow.AddWxfPanel(oWebWxfPanel);
 				}
-				if (oWebWxfDetal.USQL_CODE != "") {
-					oWindow.AddWxfDetail(oWebWxfDetal);
+				if (oWebWxfDetail.USQL_CODE != "") {
+					oWindow.AddWxfDetail(oWebWxfDetail);
 				}
 			}
 			else
