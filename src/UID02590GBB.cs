@@ -425,7 +425,8 @@ namespace Ixlelin.UserPanel
 
               objCondition.AddEqualTo("MM_NO", _Entity.MM_NO);
               // Rows outside the user's update rights are not found. Callers see DataNotFd rather
-              // than a rights error. Verify left TABLE_NAME on a parent table, so it is reset as in AddNew.
+              // than a rights error. Verify left TABLE_NAME on a parent table, so it is reset as in
+              // AddNew.
               _DataPermission.TABLE_NAME = "MMRHDTM";
               _DataPermission.UpdateCondition(objCondition); 
 

@@ -356,8 +356,8 @@ namespace Ixlelin.UserPanel
 		}
         /// <summary>
         /// Runs the base event dispatch only when OnInit set Authorize. Each kind of exception
-        /// shows a message and rolls back the writable transaction. The finally block always closes it, on both success
-        /// and failure paths.
+        /// shows a message and rolls back the writable transaction. The finally block always closes
+        /// it, on both success and failure paths.
         /// </summary>
         public override void Process()
         {
